@@ -30,7 +30,7 @@ internal sealed class _SmallBasicProgram
         Microsoft.SmallBasic.Library.Shapes.Move(çizgi3, (Microsoft.SmallBasic.Library.Primitive)290d, (Microsoft.SmallBasic.Library.Primitive)225d);
         çizgi4 = Microsoft.SmallBasic.Library.Shapes.AddRectangle((Microsoft.SmallBasic.Library.Primitive)20d, (Microsoft.SmallBasic.Library.Primitive)100d);
         Microsoft.SmallBasic.Library.Shapes.Move(çizgi4, (Microsoft.SmallBasic.Library.Primitive)290d, (Microsoft.SmallBasic.Library.Primitive)375d);
-        adres = (Microsoft.SmallBasic.Library.Primitive)"C:\\Users\\oyuncu\\Desktop\\Kodlama\\Araba Oyunu\\mor-araba.png";
+        adres = (Microsoft.SmallBasic.Library.Primitive)"mor-araba.png";
         araba = Microsoft.SmallBasic.Library.Shapes.AddImage(adres);
         Microsoft.SmallBasic.Library.Shapes.Zoom(araba, (Microsoft.SmallBasic.Library.Primitive)0.1, (Microsoft.SmallBasic.Library.Primitive)0.1);
         // The car is placed relative to where AddImage and Zoom left it, 75 left and 320 up, so
@@ -45,7 +45,7 @@ internal sealed class _SmallBasicProgram
         // each timer tick, the car on Up and Down, and the sideways slide, which covers five
         // steps.
         ilerleme = (Microsoft.SmallBasic.Library.Primitive)5d;
-        taş_adres = (Microsoft.SmallBasic.Library.Primitive)"C:\\Users\\oyuncu\\Desktop\\Kodlama\\Araba Oyunu\\taş.png";
+        taş_adres = (Microsoft.SmallBasic.Library.Primitive)"taş.png";
         taş = Microsoft.SmallBasic.Library.Shapes.AddImage(taş_adres);
         Microsoft.SmallBasic.Library.Shapes.Zoom(taş, (Microsoft.SmallBasic.Library.Primitive)0.1, (Microsoft.SmallBasic.Library.Primitive)0.1);
         // The horizontal spot is -250 plus a random number up to 250, so the stone lands somewhere
