@@ -21,6 +21,7 @@ public sealed class RunningGame : IDisposable
     public readonly StringWriter Output = new StringWriter();
     public readonly Form Window;
     public readonly Dictionary<string, double[]> Start;
+    public readonly int StartTicks;
     private readonly Thread thread;
     public RunningGame()
     {
@@ -31,7 +32,7 @@ public sealed class RunningGame : IDisposable
         SpinWait.SpinUntil(() => Application.OpenForms.Count > 0 && Application.OpenForms[0].Visible, 30000);
         Window = Application.OpenForms[0];
         Start = On(() => new[] { "asfaltyol", "çizgi1", "çizgi2", "çizgi3", "çizgi4", "araba", "taş" }.ToDictionary(field => field, field => new[] { GameTests.Number(Shapes.GetLeft(GameTests.Shape(field))), GameTests.Number(Shapes.GetTop(GameTests.Shape(field))) }));
-        Start["ticks"] = new double[] { Output.ToString().Count(character => character == '\n') };
+        StartTicks = Output.ToString().Count(character => character == '\n');
         var middle = On(() => Window.PointToScreen(new Point(300, 200)));
         Press("mousemove " + middle.X + " " + middle.Y + " click 1");
     }
@@ -105,7 +106,7 @@ public class GameTests : IClassFixture<RunningGame>
     {
         Assert.Equal(new Size(600, 400), game.On(() => game.Window.ClientSize));
         Assert.Equal(Color.Green.ToArgb(), game.On(() => game.Window.BackColor.ToArgb()));
-        double moved = 5 * game.Start["ticks"][0];
+        double moved = 5 * game.StartTicks;
         Assert.Equal(new double[] { 150, 0 }, game.Start["asfaltyol"]);
         Assert.Equal(new double[] { 290, -75 + moved }, game.Start["çizgi1"]);
         Assert.Equal(new double[] { 290, 75 + moved }, game.Start["çizgi2"]);
@@ -207,19 +208,9 @@ public class GameTests : IClassFixture<RunningGame>
     }
 
     [Theory]
-    [InlineData("Up", -405)]
-    [InlineData("Down", -395)]
-    public void UpAndDownMoveTheCarOneStep(string key, double top)
-    {
-        Place("araba", 0, -400);
-        game.Press("key " + key);
-        Assert.True(SpinWait.SpinUntil(() => Top("araba") == top, 5000));
-    }
-
-    [Theory]
     [InlineData("Up", -560, "Down", -555)]
     [InlineData("Down", -300, "Up", -305)]
-    public void UpAndDownStopAtTheirBounds(string blocked, double bound, string other, double top)
+    public void UpAndDownMoveTheCarOneStepWithinTheirBounds(string blocked, double bound, string other, double top)
     {
         Place("araba", 0, bound);
         game.Press("key " + blocked + " " + other);

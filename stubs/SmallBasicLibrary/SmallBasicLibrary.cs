@@ -318,8 +318,6 @@ namespace Microsoft.SmallBasic.Library
 
 namespace Microsoft.SmallBasic.Library.Internal
 {
-    using System.Windows.Forms;
-
     public static class SmallBasicApplication
     {
         /// <summary>
